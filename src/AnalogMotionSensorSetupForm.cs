@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Lornevia.CommonAndInterfaces.Utility.Parameter.User;
 using Lornevia.CommonAndInterfaces.Interop.HelpManagement;
 using Lornevia.CommonAndInterfaces.Utility;
-using Lornevia.CommonAndInterfaces.Utility.PortSetup;
 
 
 namespace Lornevia.ShipAndEnvironmentData.Motion
@@ -44,6 +43,21 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
         private GUIDoubleParameter rollVoltageOffset;
         private GUIDoubleParameter pitchVoltageSensitivity;
         private GUIDoubleParameter pitchVoltageOffset;
+
+        public AnalogMotionSensorSetupForm(string transceiver, string serverApplication, Lornevia.CommonAndInterfaces.Interop.ComponentManagement.IComponentIntegrator integrator)
+        {
+            InitializeComponent();
+
+            heaveVoltageSensitivity = new GUIDoubleParameter();
+            heaveVoltageOffset = new GUIDoubleParameter();
+            rollVoltageSensitivity = new GUIDoubleParameter();
+            rollVoltageOffset = new GUIDoubleParameter();
+            pitchVoltageSensitivity = new GUIDoubleParameter();
+            pitchVoltageOffset = new GUIDoubleParameter();
+
+            helpManager = integrator.HelpManager;
+            InitializeParameters(transceiver, serverApplication, integrator.ParameterServer);
+        }
         
         private void OK_Click(object sender, System.EventArgs e)
         {
