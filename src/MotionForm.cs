@@ -224,6 +224,17 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 			this.serverApplicationPrefix = bstrServerApplication;
 		}
 
+		// ------------------ Services from the host --------------------
+		public Interop.ComponentManagement.IComponentIntegrator Integrator
+		{
+			set
+			{
+				integrator = value;
+				ParameterServer = integrator.ParameterServer;
+				helpManager = integrator.HelpManager;
+			}
+		}
+
 		// ------------------ IFormControl --------------------------
 		public uint Activate(int lModeless)		// Start form
 		{
@@ -235,6 +246,8 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
                 {
                     LoadState(stateStorage, false, null);
                 }
+
+                InitializeParameters(ParameterServer);
 
                 // ShowDialog blocks until the form closes. Subscriptions are then ended and
                 // service references dropped. Any exception is swallowed, and 0 is always
