@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
@@ -46,6 +47,12 @@ class Host
 			Guard(() => act(form));
 			if (form.DialogResult == DialogResult.None) form.Close();
 		};
+		// A dialog that nothing answers fails the test instead of hanging the run.
+		Every(10000, delegate
+		{
+			Guard(() => { throw new TimeoutException("a dialog stayed open"); });
+			foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToArray()) f.Close();
+		});
 		TextWriter console = Console.Out;
 		Console.SetOut(Output);
 		try { form.Activate(0); }
@@ -62,20 +69,25 @@ class Host
 	/// </summary>
 	public void OnOpen(string typeName, Action<Form> act)
 	{
-		Timer timer = new Timer();
-		timer.Interval = 50;
-		timer.Tick += delegate
+		Timer timer = null;
+		timer = Every(50, delegate
 		{
-			Form found = null;
-			foreach (Form f in Application.OpenForms)
-				if (f.GetType().Name == typeName) found = f;
+			Form found = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.GetType().Name == typeName);
 			if (found == null) return;
 			timer.Stop();
 			Guard(() => act(found));
 			if (found.Visible && found.DialogResult == DialogResult.None) found.Close();
-		};
+		});
+	}
+
+	private Timer Every(int interval, EventHandler tick)
+	{
+		Timer timer = new Timer();
+		timer.Interval = interval;
+		timer.Tick += tick;
 		timers.Add(timer);
 		timer.Start();
+		return timer;
 	}
 
 	/// <summary>
