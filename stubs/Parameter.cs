@@ -55,7 +55,6 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
 		public void SetChanged()
 		{
 			changed = true;
-			set.OnStateChanged();
 		}
 
 		protected void SetText(string text)
@@ -75,7 +74,6 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
 			changed = false;
 			serverValue = value;
 			set.SetStr(path, value);
-			set.OnStateChanged();
 		}
 
 		/// <summary>
@@ -87,7 +85,6 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
 			value = serverValue;
 			changed = false;
 			if (reverted) Raise(ChangeType.reverting);
-			set.OnStateChanged();
 		}
 
 		public void PollValue()
@@ -183,7 +180,8 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
 		public delegate void StateChangeEventHandler(object sender, EventArgs e);
 		public delegate void ParameterChangeEventHandler(object sender, ParameterChangeEventArgs args);
 		/// <summary>
-		/// Raised when HasChanges may have changed.
+		/// Raised on an edit (SetValue, a control) and on each value read or delivered; marking,
+		/// accepting and rejecting leave the caller to update what shows HasChanges.
 		/// </summary>
 		public event StateChangeEventHandler StateChanged;
 		public event ParameterChangeEventHandler ParameterChanged;

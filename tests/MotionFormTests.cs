@@ -156,7 +156,7 @@ public class MotionFormTests
 		{
 			Port(form).SelectedItem = "GPT1";
 			Assert.Equal(0, Protocol(form).Items.Count);
-			Host.Click(form, "OK");
+			Host.Click(form, "buttonApply");
 		});
 		Assert.Equal("GPT1", Value(host, "TransceiverMgr/TransceiverMotionSensorSource"));
 		Assert.Equal("GPT_Transceiver", Value(host, "SensorDataSubscriptionManager/Stabilisation"));
