@@ -27,9 +27,15 @@ class Host
 		Server.Load("Local", SampleData);
 	}
 
-	public void Set(string path, string value)
+	/// <summary>
+	/// A value that the server gets from elsewhere: kept out of Output.
+	/// </summary>
+	public void Set(string path, string value, string serverApplication = "Local")
 	{
-		Server.SetValue("Local", path, value, null);
+		TextWriter console = Console.Out;
+		Console.SetOut(TextWriter.Null);
+		Server.SetValue(serverApplication, path, value, null);
+		Console.SetOut(console);
 	}
 
 	/// <summary>

@@ -70,8 +70,8 @@ public class MotionFormTests
 	{
 		Host host = new Host();
 		host.Server.Load("Remote", Host.SampleData);
-		host.Server.SetValue("Remote", "SensorDataSubscriptionManager/Stabilisation", "MotionAscii", null);
-		host.Server.SetValue("Remote", "SensorIOControl/Sensors/MotionAscii/PortNo", "Lan1", null);
+		host.Set("SensorDataSubscriptionManager/Stabilisation", "MotionAscii", "Remote");
+		host.Set("SensorIOControl/Sensors/MotionAscii/PortNo", "Lan1", "Remote");
 		host.Run(form =>
 		{
 			Assert.Equal("Lan1", Port(form).Text);
@@ -95,7 +95,7 @@ public class MotionFormTests
 		Assert.Equal("", host.Output.ToString());
 	}
 
-	string Value(Host host, string path) { return host.Server.GetValue("Local", path); }
+	static string Value(Host host, string path) { return host.Server.GetValue("Local", path); }
 
 	[Theory]
 	[InlineData("Serial1", "Sounder / TSS1", "Ascii", "MotionAscii")]
