@@ -48,8 +48,10 @@ class Host
 		form.Integrator = new ComponentIntegrator(Server, new HelpManager());
 		form.NotifyActiveSourceChanged(serverApplication);
 		form.LoadState(Storage, false, null);
+		bool shown = false;
 		form.Shown += delegate
 		{
+			shown = true;
 			Guard(() => act(form));
 			if (form.DialogResult == DialogResult.None) form.Close();
 		};
@@ -68,6 +70,7 @@ class Host
 			timers.ForEach(t => t.Dispose());
 		}
 		if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
+		if (!shown) throw new InvalidOperationException("the form did not open");
 	}
 
 	/// <summary>
