@@ -765,6 +765,13 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 
 		private void comboBoxMotionPort_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
+			// A server value that the list lacks leaves no port chosen, and OK waits for one.
+			if (comboBoxMotionPort.SelectedIndex == -1)
+			{
+				CheckOKStatus();
+				return;
+			}
+
 			string portStr = comboBoxMotionPort.SelectedItem.ToString();
 
 			if (motionPortInitialized)
@@ -926,6 +933,14 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 			// ignored so that writing a value does not re-drive the controls.
 			if (args.changeType == Parameter.User.ParameterProxy.ChangeType.setting)
 				return;
+
+			// A sensor with no port value selects nothing, as a port that the list lacks does, so
+			// the next user selection counts as a change.
+			if (args.parameterValue == null)
+			{
+				motionPortInitialized = true;
+				return;
+			}
 
 			if (this.InvokeRequired) // if invoked from another thread, run as delegate
 			{

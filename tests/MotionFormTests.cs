@@ -10,13 +10,15 @@ public class MotionFormTests
 	static ComboBox Protocol(Form form) { return Host.Get<ComboBox>(form, "comboBoxMotionProtocol"); }
 
 	[Theory]
-	[InlineData("MotionBinary", "Serial1", "Lornevia EM3000")]
-	[InlineData("GPT_Transceiver", "WBT1", "")]
-	[InlineData("None", "None", "")]
-	public void OpenListsPortsAndTransceiversAndSelectsTheStabilisationSource(string stabilisation, string port, string protocol)
+	[InlineData("MotionBinary", "None", "Serial1", "Lornevia EM3000")]
+	[InlineData("GPT_Transceiver", "None", "WBT1", "")]
+	[InlineData("None", "None", "None", "")]
+	[InlineData("MotionAscii", null, "", "")]
+	public void OpenListsPortsAndTransceiversAndSelectsTheStabilisationSource(string stabilisation, string asciiPort, string port, string protocol)
 	{
 		Host host = new Host();
 		host.Set("SensorDataSubscriptionManager/Stabilisation", stabilisation);
+		host.Set("SensorIOControl/Sensors/MotionAscii/PortNo", asciiPort);
 		host.Set("TransceiverMgr/TransceiverMotionSensorSource", "WBT1");
 		host.Run(form =>
 		{
@@ -191,6 +193,19 @@ public class MotionFormTests
 		{
 			Assert.Equal(port, Port(form).Text);
 			Assert.Equal(-1, Protocol(form).SelectedIndex);
+			Assert.False(Host.Get<Button>(form, "OK").Enabled);
+		});
+	}
+
+	[Fact]
+	public void OKIsDisabledWhenTheServersPortLeavesTheList()
+	{
+		Host host = new Host();
+		host.Run(form =>
+		{
+			host.Set("SensorIOControl/Sensors/MotionAscii/PortNo", "Serial9");
+			host.Set("SensorDataSubscriptionManager/Stabilisation", "MotionAscii");
+			Assert.Equal(-1, Port(form).SelectedIndex);
 			Assert.False(Host.Get<Button>(form, "OK").Enabled);
 		});
 	}
