@@ -47,6 +47,11 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 		Interop.StructuredParameterStorage.IStructuredParameterStorage2 stateStorage;
 		string serverApplicationPrefix = "Local";
 		private string MotionSensorString = MotionAsciiSensor;
+		// The port that the last SetChanges released, and the PortNo path it was released from.
+		private string releasedPort;
+		private string releasedPortPath;
+		// Whether the last Apply wrote the choice; OK closes only then.
+		private bool applied;
 
 		private bool motionProtocolInitialized;
 		private bool motionPortInitialized;
@@ -394,6 +399,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 		{
 			String motionPortStr = comboBoxMotionPort.SelectedItem.ToString();
 			string portPrefix = motionPortStr.Substring(0,3);
+			releasedPortPath = null;
 
 			// The first three characters decide the motion source. GPT and WBT are transceiver
 			// sensors, Lan and Ser are port providers, and anything else (for example "None")
@@ -431,10 +437,12 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 				string oldMotionPort = motionPort.GetValue();
 				// Before the port is moved to another sensor entry, the entry the proxy currently
 				// points at is set to "None" and committed on its own. This releases the port from
-				// the previous motion sensor before the path changes. An empty or "None" value has
-				// nothing to release.
+				// the previous motion sensor before the path changes; a refused port change gives
+				// it back. An empty or "None" value has nothing to release.
 				if (oldMotionPort != null && oldMotionPort.Length > 0 && (oldMotionPort != "None"))
 				{
+					releasedPort = oldMotionPort;
+					releasedPortPath = motionPort.Path;
 					motionPort.SetValue("None");
 					motionPort.SetChanged();
 					motionPort.AcceptChanges();
@@ -681,6 +689,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 		/// </summary>
 		private void buttonApply_Click(object sender, System.EventArgs e)
 		{
+			applied = false;
 			try
 			{
 				if (ReadyForApply())
@@ -716,11 +725,17 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 						}
 						else
 						{
-							// Rejecting and then re-polling makes MotionPortChanged select the
-							// port the server still holds, so the combo box drops the refused
-							// choice.
+							// The released port goes back to its sensor. Rejecting and then
+							// re-polling that sensor makes MotionPortChanged select the port the
+							// server still holds, so the combo box drops the refused choice.
 							motionPort.RejectChanges();
+							if (releasedPortPath != null)
+							{
+								paramSet.SetStr(releasedPortPath, releasedPort);
+								motionPort.Path = releasedPortPath;
+							}
 							motionPort.PollValue();
+							return;
 						}
 					}
 					else
@@ -728,6 +743,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 						paramSet.AcceptChanges();
 						buttonApply.Enabled = paramSet.HasChanges();
 					}
+					applied = true;
 				}
 			}
 		    catch (Exception)
@@ -737,6 +753,8 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
         private void OK_Click(object sender, EventArgs e)
         {
             buttonApply_Click(sender, e);
+            // A refused or failed Apply keeps the dialog open with the choice to correct.
+            if (!applied) return;
 
             DialogResult = DialogResult.OK;
             this.Close();

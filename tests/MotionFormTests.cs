@@ -133,9 +133,9 @@ public class MotionFormTests
 	}
 
 	[Theory]
-	[InlineData("OK", "None", "EM3000")]
-	[InlineData("Cancel", "Serial2", "NMEA")]
-	public void APortThatAnotherSensorUsesIsTakenOnlyWhenTheUserAgrees(string answer, string gpsPort, string serial2Protocol)
+	[InlineData("OK", "Serial2", "None", "EM3000")]
+	[InlineData("Cancel", "Serial1", "Serial2", "NMEA")]
+	public void APortThatAnotherSensorUsesIsTakenOnlyWhenTheUserAgrees(string answer, string motionPort, string gpsPort, string serial2Protocol)
 	{
 		Host host = new Host();
 		host.Answer(answer);
@@ -143,9 +143,10 @@ public class MotionFormTests
 		{
 			Port(form).SelectedItem = "Serial2";
 			Host.Click(form, "buttonApply");
-			Assert.Equal(answer == "OK" ? "Serial2" : Value(host, "SensorIOControl/Sensors/MotionBinary/PortNo"), Port(form).Text);
+			Assert.Equal(motionPort, Port(form).Text);
 		});
 		Assert.Contains("GPS", host.Messages.Single());
+		Assert.Equal(motionPort, Value(host, "SensorIOControl/Sensors/MotionBinary/PortNo"));
 		Assert.Equal(gpsPort, Value(host, "SensorIOControl/Sensors/GPS/PortNo"));
 		Assert.Equal(serial2Protocol, Value(host, "SensorIOControl/HWPortManager/Serial2/Protocol"));
 	}
