@@ -293,12 +293,14 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 				Lornevia.SensorIoManagement.PortSetup.SerialPortSetupForm f = new Lornevia.SensorIoManagement.PortSetup.SerialPortSetupForm(
 					sPort, serverApplicationPrefix, integrator);
 				f.ShowDialog();
+				f.Dispose();
 			}
 			else if (sPort.StartsWith("Lan"))
 			{
 				Lornevia.SensorIoManagement.PortSetup.LanPortSetupForm f = new Lornevia.SensorIoManagement.PortSetup.LanPortSetupForm(
 					sPort, serverApplicationPrefix, integrator, true, false, null);
 				f.ShowDialog();
+				f.Dispose();
 			}
 			else if (sPort.StartsWith("GPT") || sPort.StartsWith("WBT"))
 			{
@@ -308,6 +310,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 				{
 					AnalogMotionSensorSetupForm f = new AnalogMotionSensorSetupForm(sPort, serverApplicationPrefix, integrator);
 					f.ShowDialog();
+					f.Dispose();
 				}
 				else
 				{
@@ -877,7 +880,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 			if (availablePortsList != null)
 			{
 			    foreach (string s in availablePortsList)
-			        if (!s.Contains("eplay"))
+			        if (!s.Contains("eplay") && !comboBoxMotionPort.Items.Contains(s))
 			            comboBoxMotionPort.Items.Add(s);
 			}
 			if ((availablePortsList != null) && (availablePortsList.Length > 0))
