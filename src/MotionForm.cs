@@ -57,7 +57,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 		private bool motionPortInitialized;
 
 		private MotionProtocol protocolMap = new MotionProtocol();
-		private bool GPSPortSelected;
+		private bool transceiverPortSelected;
 		private bool bReplay;
 
 		// parameters
@@ -534,7 +534,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 				}
 			}
 			comboBoxMotionPort.Enabled = !bReplay;
-			if (GPSPortSelected || bReplay)
+			if (transceiverPortSelected || bReplay)
 			{
 				ProtocolBoxEnable(false);
 			}
@@ -606,7 +606,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 			}
 			else if(comboBoxMotionPort.SelectedIndex != -1)
 			{
-				if ((comboBoxMotionProtocol.SelectedIndex != -1) || GPSPortSelected)
+				if ((comboBoxMotionProtocol.SelectedIndex != -1) || transceiverPortSelected)
 					OK.Enabled = true;
 				else
 					OK.Enabled = false;
@@ -805,7 +805,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 				motionPortInitialized = true;
 			}
 
-			GPSPortSelected = false;
+			transceiverPortSelected = false;
 
 			// Transceiver sensors take no protocol, so the protocol box is emptied and pending
 			// protocol and port edits are dropped. Setup is possible only while the running bit is
@@ -814,7 +814,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 			{
 				if (!bReplay)
 				{
-					GPSPortSelected = true;
+					transceiverPortSelected = true;
 					ProtocolBoxEnable(false);
 
 					 motionProtocol.RejectChanges();
@@ -921,8 +921,8 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 				return;
 			}
 
-			string[] ss = args.parameterValue.ToString().Split(',');
-			if ((ss != null)&&(ss.Length > 0))
+			string[] availableSensorsList = args.parameterValue.ToString().Split(',');
+			if ((availableSensorsList != null)&&(availableSensorsList.Length > 0))
 			{
 				if (paramSetSensorPorts == null)
 				{
@@ -935,7 +935,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 					paramSetSensorPorts = new Parameter.User.ParameterProxySet(ParameterServer);
 				}
 
-				foreach (string sensor in ss)
+				foreach (string sensor in availableSensorsList)
 				{
 					SensorPortParameter parameter = new SensorPortParameter();
 					parameter.sensor = sensor;
