@@ -424,11 +424,11 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 				// Per-port paths are built from the selected port name. For a port named Serial1
 				// these are SensorIOControl/HWPortManager/Serial1/RxCharTimeout and
 				// .../Serial1/Protocol.
-				motionRxCharTimeout.Path = PortProviderString + motionPortStr + "/RxCharTimeout";
+				motionRxCharTimeout.Path = PortProviderString + motionPortStr + "/" + RxCharTimeoutString;
 				motionRxCharTimeout.SetValue("0");
 				motionRxCharTimeout.SetChanged();
 
-				motionProtocol.Path = PortProviderString + motionPortStr + "/Protocol";
+				motionProtocol.Path = PortProviderString + motionPortStr + "/" + ProtocolString;
 				// This relies on the protocol combo items being in the same order as the
 				// protocolMap entries, so that SelectedIndex is also the map index.
 				string protocolName = protocolMap.GetProtocolName(comboBoxMotionProtocol.SelectedIndex);
@@ -474,18 +474,18 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
                 stabilisationConfig.SetValue("None");
 
 				// Set new port
-				motionPort.Path = "SensorIOControl/Sensors/MotionBinary/PortNo";
+				motionPort.Path = SensorPath + MotionBinarySensor + "/" + SensorPortNoString;
 				motionPort.SetValue(motionPortStr);
 				motionPort.SetChanged();
 				motionPort.AcceptChanges();
 
 				// Ensure that the other motion sensor is turned off
-				motionPort.Path = "SensorIOControl/Sensors/MotionAscii/PortNo";
+				motionPort.Path = SensorPath + MotionAsciiSensor + "/" + SensorPortNoString;
 				motionPort.SetChanged();
 				motionPort.AcceptChanges();  // restore to constructed or initialized state
 
 				// Turn off both motion sensors
-				motionPort.Path = SensorPath + MotionSensorString + "/PortNo";
+				motionPort.Path = SensorPath + MotionSensorString + "/" + SensorPortNoString;
 
 				foreach ( SensorPortParameter spp in paramSetSensorPorts.Parameters )
 				{
@@ -582,7 +582,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 						String[] stoppedSensors = sensorList.Split(',');
 						foreach(String sensor in stoppedSensors)
 						{
-							string srvPathStr = SensorPath + sensor + "/PortNo"; ;
+							string srvPathStr = SensorPath + sensor + "/" + SensorPortNoString;
 					        paramSet.SetStr(srvPathStr, "None");
 						}
 						return true;  // Make the change
@@ -902,7 +902,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 				{
 					SerialPortProtocolParameter parameter = new SerialPortProtocolParameter();
 					parameter.serialPort = port;
-					paramSetPortProtocols.Add(parameter.Initialize(PortProviderString + port + "/Protocol"));
+					paramSetPortProtocols.Add(parameter.Initialize(PortProviderString + port + "/" + ProtocolString));
 				}
 
 				paramSetPortProtocols.ParameterChanged += new Parameter.User.ParameterProxySet.ParameterChangeEventHandler(this.SerialPortProtocolChanged);
@@ -939,7 +939,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 				{
 					SensorPortParameter parameter = new SensorPortParameter();
 					parameter.sensor = sensor;
-					paramSetSensorPorts.Add(parameter.Initialize(SensorPath + sensor + "/PortNo" ));
+					paramSetSensorPorts.Add(parameter.Initialize(SensorPath + sensor + "/" + SensorPortNoString));
 				}
 
 				paramSetSensorPorts.ParameterChanged += new Parameter.User.ParameterProxySet.ParameterChangeEventHandler(this.SensorPortsChanged);
@@ -981,7 +981,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 
 			// The protocol is read from the selected port's own provider entry, so the protocol
 			// combo follows the port.
-			motionProtocol.PollValue(PortProviderString + args.parameterValue.ToString() + "/Protocol");
+			motionProtocol.PollValue(PortProviderString + args.parameterValue.ToString() + "/" + ProtocolString);
 		}
 
 		public void MotionProtocolChanged(Object sender, Parameter.User.ParameterProxy.ValueChangeEventArgs args)
