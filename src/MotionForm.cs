@@ -74,7 +74,7 @@ namespace Lornevia.ShipAndEnvironmentData.Motion
 		private Parameter.User.StringParameterProxy stabilisationConfig = new Parameter.User.StringParameterProxy();
 		private Parameter.User.StringParameterProxy transceiverSensorSource = new Parameter.User.StringParameterProxy();
 		private Parameter.User.IntParameterProxy operationMode = new Parameter.User.IntParameterProxy();
-		private Parameter.User.StringParameterProxy availableSensors =  new Lornevia.CommonAndInterfaces.Utility.Parameter.User.StringParameterProxy();
+		private Parameter.User.StringParameterProxy availableSensors = new Parameter.User.StringParameterProxy();
 
 		private class SerialPortProtocolParameter : Parameter.User.StringParameterProxy
 		{
